@@ -1,0 +1,56 @@
+/// <summary>
+/// Ad setting enums; nothing in MainPole or the button scripts here refers to them.
+/// </summary>
+public enum AdGender {
+	UNKNOWN,
+	MALE,
+	FEMALE
+}
+
+public enum AdHorizontalPosition {
+	CENTER_HORIZONTAL,
+	LEFT,
+	RIGHT
+}
+
+public enum AdMockupStyle {
+	DARK,
+	LIGHT
+}
+
+public enum AdMonth {
+	JANUARY,
+	FEBRUARY,
+	MARCH,
+	APRIL,
+	MAY,
+	JUNE,
+	JULY,
+	AUGUST,
+	SEPTEMBER,
+	OCTOBER,
+	NOVEMBER,
+	DECEMBER
+};
+
+public enum AdOrientation {
+	HORIZONTAL,
+	VERTICAL
+}
+
+/// <summary>
+/// Member names mirror the ad sizes of the plugin these settings target.
+/// </summary>
+public enum AdSize {
+	BANNER,
+	IAB_MRECT,
+	IAB_BANNER,
+	IAB_LEADERBOARD,
+	SMART_BANNER
+}
+
+public enum AdVerticalPosition {
+	CENTER_VERTICAL,
+	TOP,
+	BOTTOM
+}
