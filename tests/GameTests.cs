@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The tests share the engine's scene, Input and PlayerPrefs.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class GameTests
+{
+    static MainPole Main
+    {
+        get { return (MainPole) GameObject.Find("Main Camera").GetComponent("MainPole"); }
+    }
+
+    static void Load(int level)
+    {
+        PlayerPrefs.SetInt("LastLevel", level);
+        Program.LoadScene();
+    }
+
+    /// <summary>
+    /// Runs a command through the start and returns what it printed (the sounds).
+    /// </summary>
+    static string Run(string command)
+    {
+        var output = new StringWriter();
+        Console.SetOut(output);
+        Program.Command(command);
+        return output.ToString();
+    }
+
+    /// <summary>
+    /// Drags over squares i1..i2, j1..j2, from the bottom left corner to the top right one.
+    /// </summary>
+    static string Drag(int i1, int j1, int i2, int j2)
+    {
+        return Run("drag " + (16 + 50 * i1 - 25) + " " + (300 + 50 * j1 - 25) + " " + (16 + 50 * i2 + 25) + " " + (300 + 50 * j2 + 25));
+    }
+
+    static string[] Screen()
+    {
+        return Program.Screen().Split('\n');
+    }
+
+    /// <summary>
+    /// Row j of the board (false) or of the target (true), # for on.
+    /// </summary>
+    static string Row(int j, bool target = false)
+    {
+        return Screen()[13 - j].Substring(target ? 11 : 0, 10);
+    }
+
+    [Fact]
+    public void LoadingShowsTheSavedLevel()
+    {
+        Load(2);
+
+        Assert.Equal("level 2", Screen()[0]);
+        Assert.Equal("operations: [+] *", Screen()[1]);
+        Assert.Equal(SelectMode.add, Main.TSelectMode);
+        for (int j = 0; j < 10; j++)
+            Assert.Equal(GlobalStatic.Levels[2].Substring(j * 10, 10).Replace('1', '#').Replace('0', '.'), Row(j, true));
+        Assert.Equal("..........", Row(4));
+    }
+}
