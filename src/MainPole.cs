@@ -203,8 +203,8 @@ public class MainPole : MonoBehaviour
         }
 
 
-        // An empty drag does not consume an operation.
-        if (kvCounter > 0)
+        // An empty drag, or one after the last operation, uses no operation.
+        if (kvCounter > 0 && TSelectMode != SelectMode.none)
         {
             var msound = (MuteSCR) GameObject.Find("Mute").GetComponent("MuteSCR");
             if (!msound.mute)

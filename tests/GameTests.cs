@@ -63,4 +63,17 @@ public class GameTests
             Assert.Equal(GlobalStatic.Levels[2].Substring(j * 10, 10).Replace('1', '#').Replace('0', '.'), Row(j, true));
         Assert.Equal("..........", Row(4));
     }
+
+    [Fact]
+    public void DragAfterTheLastOperationChangesNothing()
+    {
+        Load(0);
+        Drag(0, 0, 1, 1);
+        var board = Program.Screen();
+
+        Assert.Equal("", Drag(0, 0, 5, 5));
+        Assert.Equal(board, Program.Screen());
+        Assert.Equal(1, Main.CurrenDoIndex);
+        Assert.Equal(0, PlayerPrefs.GetInt("LastLevel", -1));
+    }
 }
