@@ -34,6 +34,10 @@ public class MainPole : MonoBehaviour
 
         GlobalStatic.InitLevels();
 
+        // Clear calls Start again: the squares and markers of the previous call go first.
+        if (allKvodrats != null) foreach (var old in allKvodrats) Destroy(old);
+        if (allDues != null) foreach (var old in allDues) Destroy(old);
+
         allKvodrats = new GameObject[10, 10];
         for (int i = 0; i < 10; i++)
         {
@@ -44,7 +48,6 @@ public class MainPole : MonoBehaviour
                 // Half-unit spacing; i=0,j=0 sits at (-2.24, -1), i=9,j=9 at (2.26, 3.5).
                 var pointKv = new Vector3(-2.3f + x/2f + (0.06f), -1f+ y/2f);
 
-                // Calling Start again from Clear instantiates a fresh set of squares each time.
                 allKvodrats[i, j] = (GameObject) Instantiate(GameObjectKvadrat, pointKv, new Quaternion());
             }
         }

@@ -76,4 +76,20 @@ public class GameTests
         Assert.Equal(1, Main.CurrenDoIndex);
         Assert.Equal(0, PlayerPrefs.GetInt("LastLevel", -1));
     }
+
+    [Fact]
+    public void ResetReloadsTheSavedLevelAndLeavesNoOldSquares()
+    {
+        Load(1);
+        var fresh = Program.Screen();
+        Drag(0, 0, 3, 3);
+
+        Run("tap Reset");
+        Run("tap Reset");
+
+        Assert.Equal(fresh, Program.Screen());
+        Assert.Equal(SelectMode.add, Main.TSelectMode);
+        Assert.Equal(101, UnityEngine.Object.FindObjectsOfType(typeof(KvodratSCR)).Length);
+        Assert.Equal(3, UnityEngine.Object.FindObjectsOfType(typeof(DUeScr)).Length);
+    }
 }
