@@ -41,6 +41,7 @@ public static class Program
         var banner = new GameObject("Congratulation");
         banner.AddComponent<SpriteRenderer>().enabled = false;
         banner.AddComponent<BoxCollider2D>().enabled = false;
+        banner.AddComponent<CongratulationSCR>();
         var undo = new GameObject("Undo");
         undo.AddComponent<UndoBtn>();
         undo.AddComponent<BoxCollider2D>();

@@ -92,4 +92,22 @@ public class GameTests
         Assert.Equal(101, UnityEngine.Object.FindObjectsOfType(typeof(KvodratSCR)).Length);
         Assert.Equal(3, UnityEngine.Object.FindObjectsOfType(typeof(DUeScr)).Length);
     }
+
+    [Fact]
+    public void TappingTheBannerHidesItAndLoadsTheNextLevel()
+    {
+        Load(0);
+        var before = Program.Screen();
+        Run("tap Congratulation");
+        Assert.Equal(before, Program.Screen());
+
+        Drag(2, 3, 6, 6);
+        Assert.Contains("Congratulation!", Program.Screen());
+        Run("tap Congratulation");
+
+        var after = Program.Screen();
+        Program.LoadScene();
+        Assert.Equal(Program.Screen(), after);
+        Assert.StartsWith("level 1\noperations: [+] -", after);
+    }
 }
