@@ -110,4 +110,112 @@ public class GameTests
         Assert.Equal(Program.Screen(), after);
         Assert.StartsWith("level 1\noperations: [+] -", after);
     }
+
+    [Fact]
+    public void DragAppliesTheActiveOperationAndActivatesTheNext()
+    {
+        Load(1);
+
+        Assert.Equal("sound: Click\n", Drag(1, 1, 3, 2));
+
+        Assert.Equal("..........", Row(3));
+        Assert.Equal(".###......", Row(2));
+        Assert.Equal(".###......", Row(1));
+        Assert.Equal("..........", Row(0));
+        Assert.Equal("operations: + [-]", Screen()[1]);
+        Assert.Equal(SelectMode.sub, Main.TSelectMode);
+    }
+
+    [Fact]
+    public void FinishShowsTheBannerAndSavesTheNextLevelOnlyOnAMatch()
+    {
+        Load(2);
+        Drag(1, 1, 5, 5);
+        Assert.Equal("sound: Click\nsound: Finish\n", Drag(4, 4, 8, 8));
+        Assert.Contains("Congratulation!", Program.Screen());
+        Assert.Equal(0, PlayerPrefs.GetInt("LastLevel", -1));
+
+        Load(1);
+        Drag(2, 2, 7, 7);
+        Assert.Equal("sound: Click\n", Drag(3, 3, 5, 5));
+        Assert.DoesNotContain("Congratulation!", Program.Screen());
+        Assert.Equal(1, PlayerPrefs.GetInt("LastLevel", -1));
+    }
+
+    [Fact]
+    public void UndoStepsBackOneOperationThenReloads()
+    {
+        Load(1);
+        Drag(2, 2, 7, 7);
+        var afterAdd = Program.Screen();
+        Drag(3, 3, 5, 5);
+
+        Run("tap Undo");
+        Assert.Equal(afterAdd, Program.Screen());
+        Assert.Equal(SelectMode.sub, Main.TSelectMode);
+
+        Run("tap Undo");
+        Assert.Equal("..........", Row(4));
+        Assert.Equal("operations: [+] -", Screen()[1]);
+        Assert.Equal(SelectMode.add, Main.TSelectMode);
+
+        var fresh = Program.Screen();
+        var square = GameObject.Find("Kvadrat(Clone)");
+        Run("tap Undo");
+        Assert.NotSame(square, GameObject.Find("Kvadrat(Clone)"));
+        Assert.Equal(fresh, Program.Screen());
+    }
+
+    [Fact]
+    public void MuteTogglesItsSpriteAndSilencesTheSounds()
+    {
+        Load(0);
+
+        Run("tap Mute");
+        Assert.Equal("mute: SoundOff", Screen()[2]);
+        Assert.Equal("", Drag(2, 3, 6, 6));
+        Assert.Contains("Congratulation!", Program.Screen());
+
+        Run("tap Mute");
+        Assert.Equal("mute: SoundOn", Screen()[2]);
+    }
+
+    [Fact]
+    public void ModesSetClearAndFlip()
+    {
+        Load(1);
+        Drag(0, 0, 3, 0);
+        Assert.Equal("####......", Row(0));
+        Drag(2, 0, 5, 0);
+        Assert.Equal("##........", Row(0));
+
+        Load(2);
+        Drag(0, 0, 3, 0);
+        Drag(2, 0, 5, 0);
+        Assert.Equal("##..##....", Row(0));
+    }
+
+    [Fact]
+    public void DragInAnyDirectionSelectsTheSameRectangle()
+    {
+        foreach (var drag in new[] { "41 325 191 425", "191 425 41 325", "41 425 191 325", "191 325 41 425" })
+        {
+            Load(0);
+            Run("drag " + drag);
+            Assert.Equal("..........", Row(3));
+            Assert.Equal(".###......", Row(2));
+            Assert.Equal(".###......", Row(1));
+            Assert.Equal("..........", Row(0));
+        }
+    }
+
+    [Fact]
+    public void EmptyDragUsesNoOperation()
+    {
+        Load(1);
+
+        Assert.Equal("", Run("drag 45 330 60 360"));
+        Assert.Equal("operations: [+] -", Screen()[1]);
+        Assert.Equal(0, Main.CurrenDoIndex);
+    }
 }
