@@ -105,7 +105,11 @@ public static class Program
         text.AppendLine("level " + ((Text) GameObject.Find("LevelNum").GetComponent(typeof(Text))).text);
         var markers = Object.FindObjectsOfType(typeof(DUeScr)).Cast<DUeScr>().Where(Cloned)
             .OrderBy(due => due.transform.position.x)
-            .Select(due => due.Active ? "[" + "+-*"[(int) due.CurrentMode] + "]" : "+-*"[(int) due.CurrentMode].ToString());
+            .Select(due =>
+            {
+                var sign = "+-*".Substring((int) due.CurrentMode, 1);
+                return due.Active ? "[" + sign + "]" : sign;
+            });
         text.AppendLine("operations: " + string.Join(" ", markers));
         var sound = (SpriteRenderer) GameObject.Find("Mute").GetComponent(typeof(SpriteRenderer));
         text.AppendLine("mute: " + sound.sprite.name);
