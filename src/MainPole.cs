@@ -43,10 +43,8 @@ public class MainPole : MonoBehaviour
         {
             for (int j = 0; j < 10; j++)
             {
-                var x = Convert.ToSingle(i);
-                var y = Convert.ToSingle(j);
                 // Half-unit spacing; i=0,j=0 sits at (-2.24, -1), i=9,j=9 at (2.26, 3.5).
-                var pointKv = new Vector3(-2.3f + x/2f + (0.06f), -1f+ y/2f);
+                var pointKv = new Vector3(-2.3f + i/2f + 0.06f, -1f+ j/2f);
 
                 allKvodrats[i, j] = (GameObject) Instantiate(GameObjectKvadrat, pointKv, new Quaternion());
             }
@@ -69,10 +67,8 @@ public class MainPole : MonoBehaviour
 
         for (int i = 0; i < duesList.Length; i++)
         {
-            var x = Convert.ToSingle(i);
-            var y = -2.05f;
             // Markers are spaced one unit apart from x=-2.05, so operation 3 sits at x=0.95.
-            var pointKv = new Vector3(-2.05f + x*(1f), y);
+            var pointKv = new Vector3(-2.05f + i, -2.05f);
             allDues[i] = (GameObject) Instantiate(GameObjectDo, pointKv, new Quaternion());
             var dues = (DUeScr) allDues[i].GetComponent("DUeScr");
             // Characters other than +, - or * leave the marker's default mode.
