@@ -68,8 +68,8 @@ public class MainPole : MonoBehaviour
         for (int i = 0; i < duesList.Length; i++)
         {
             // Markers are spaced one unit apart from x=-2.05, so operation 3 sits at x=0.95.
-            var pointKv = new Vector3(-2.05f + i, -2.05f);
-            allDues[i] = (GameObject) Instantiate(GameObjectDo, pointKv, new Quaternion());
+            var pointDues = new Vector3(-2.05f + i, -2.05f);
+            allDues[i] = (GameObject) Instantiate(GameObjectDo, pointDues, new Quaternion());
             var dues = (DUeScr) allDues[i].GetComponent("DUeScr");
             // Characters other than +, - or * leave the marker's default mode.
             if (duesList.Substring(i, 1) == "+")
