@@ -136,7 +136,7 @@ public class MainPole : MonoBehaviour
         {
             // Once all operations are used, CurrenDoIndex equals Undos.Length, so no marker is
             // deactivated.
-            var currDues = (DUeScr) allDues[Undos.Length - 1].GetComponent("DUeScr");
+            DUeScr currDues;
             if (CurrenDoIndex <= Undos.Length - 1)
             {
                 currDues = (DUeScr) allDues[CurrenDoIndex].GetComponent("DUeScr");
